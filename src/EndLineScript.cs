@@ -41,7 +41,7 @@ public class EndLineScript : MonoBehaviour
     {
         DestroyObject(collision.gameObject);
     }
-    void OnTriggerStayr2D(Collider2D collision)
+    void OnTriggerStay2D(Collider2D collision)
     {
         DestroyObject(collision.gameObject);
     }
