@@ -15,7 +15,7 @@ while ((line = Console.ReadLine()) != null)
         continue;
     try
     {
-        string name = word.Length > 1 ? word[1] : null;
+        string name = word.Length > 1 ? string.Join(' ', word.Skip(1)) : null, owner = string.Join(' ', word.Skip(1).SkipLast(1));
         switch (word[0])
         {
             case "mouse":
@@ -28,8 +28,12 @@ while ((line = Console.ReadLine()) != null)
             case "key": case "hold": Input.SetKey(Enum.Parse<KeyCode>(name), true); break;
             case "release": Input.SetKey(Enum.Parse<KeyCode>(name), false); break;
             case "click": Find(name).GetComponent<Button>().onClick.Invoke(); break;
-            case "toggle": Find(name).GetComponent<Toggle>().isOn = word[2] == "on" || (word[2] == "off" ? false : throw new FormatException("on or off")); break;
-            case "slider": Find(name).GetComponent<Slider>().value = Number(2); break;
+            case "toggle":
+                if (word[^1] != "on" && word[^1] != "off")
+                    throw new FormatException("on or off");
+                Find(owner).GetComponent<Toggle>().isOn = word[^1] == "on";
+                break;
+            case "slider": Find(owner).GetComponent<Slider>().value = Number(word.Length - 1); break;
             case "frames":
                 for (int i = int.Parse(name); i > 1; i--)
                     Host.Frame();
@@ -63,6 +67,8 @@ static void Show(Transform t, int depth)
         text += $" | children {t.childCount}, charges +{positive} -{negative}";
     if (obj.GetComponent<Rigidbody2D>() is Rigidbody2D body)
         text += $" | {body.bodyType} gravity {body.gravityScale} velocity {body.velocity}";
+    if (obj.GetComponent<Camera>() is Camera camera)
+        text += $" | size {camera.orthographicSize}";
     if (obj.GetComponent<HingeJoint2D>() != null)
         text += " | hinged";
     if (obj.GetComponent<Text>() is Text label)

@@ -11,7 +11,7 @@ namespace UnityEngine
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
         public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : zero;
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-        internal static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
+        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
         internal static Vector2 Rotate(Vector2 v, float degrees)
         {
             double r = degrees * Math.PI / 180, c = Math.Cos(r), s = Math.Sin(r);
@@ -80,7 +80,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random source = new System.Random();
+        static System.Random source = new System.Random();
+        public static void InitState(int seed) => source = new System.Random(seed);
         public static float Range(float min, float max) => min + (float)source.NextDouble() * (max - min);
     }
 }
