@@ -224,4 +224,124 @@ public class JobTests : Play
             Near(pull * Time.deltaTime, charges[i].velocity - before[i], 1e-6f);
         }
     }
+
+    [Fact]
+    public void ChargesTravelIntoAnotherConductor()
+    {
+        Place("rod", 0, 0);
+        Select(0, 0);
+        Key(KeyCode.V);
+        Place("rod", 5, 0);
+        Select(5, 0);
+        Key(KeyCode.V);
+        Select(0, 0);
+        Slider(10);
+        Click("PositiveChargeAddButton");
+        Frames(150);
+        Assert.Contains(AllCharges(), c => c.parent == null);
+        Assert.NotEmpty(Charges("rod_2"));
+        Assert.All(Charges("rod_2"), c => Assert.Equal(14, c.gameObject.layer));
+    }
+
+    [Fact]
+    public void InductionSplitsAPairAlongTheField()
+    {
+        Place("rod", 0, 0);
+        Select(0, 0);
+        Key(KeyCode.V);
+        Place("ball", 12, 0);
+        Select(0, 0);
+        Slider(10);
+        Click("PositiveChargeAddButton");
+        Frames(11);
+        Assert.NotEmpty(Charges("ball_2", "PositiveCharge"));
+        Assert.All(Charges("ball_2", "PositiveCharge"), c => Assert.True(c.position.x > 12));
+        Assert.NotEmpty(Charges("ball_2", "NegativeCharge"));
+        Assert.All(Charges("ball_2", "NegativeCharge"), c => Assert.True(c.position.x < 12));
+    }
+
+    [Fact]
+    public void EarthPushesChargesIntoTheGround()
+    {
+        Place("rod", 0, -45);
+        Select(0, -45);
+        Key(KeyCode.P);
+        Key(KeyCode.P);
+        Frames(2);
+        Assert.Equal(1, Find("rod_1").GetComponent<Metal_Script>().EarthNum);
+        Assert.NotEmpty(Charges("rod_1"));
+        Assert.All(Charges("rod_1"), c => Assert.True(c.GetComponent<Rigidbody2D>().velocity.y < 0));
+        Frames(150);
+        Assert.Empty(AllCharges());
+    }
+
+    [Fact]
+    public void HandDrawsChargesAndTakesThoseThatEnter()
+    {
+        Place("rod", 0, 0);
+        Place("hand", 0, -6);
+        Select(0, 0);
+        Key(KeyCode.P);
+        Frames(2);
+        Rigidbody2D charge = Charges("rod_1").Single().GetComponent<Rigidbody2D>();
+        Vector2 toHand = new Vector2(0, -2) - (Vector2)charge.transform.position;
+        Assert.True(Vector2.Dot(charge.velocity.normalized, toHand.normalized) > 0.999f);
+        Select(0, -6);
+        Key(KeyCode.P);
+        Frames();
+        Assert.Empty(Charges("hand_2"));
+    }
+
+    [Fact]
+    public void PinHangsAConductorUntilItIsClicked()
+    {
+        Place("rod", 0, 0);
+        Place("pin", 5, 0);
+        Select(5, 0);
+        Assert.NotNull(Find("rod_1").GetComponent<HingeJoint2D>());
+        Mouse(5, 0);
+        Button(0, true);
+        Mouse(15, 20);
+        Button(0, false);
+        Near(new Vector2(10, 20), At("rod_1"));
+        Mouse(10, 20);
+        Button(0, true);
+        Assert.Null(Find("rod_1").GetComponent<HingeJoint2D>());
+        Mouse(10, 30);
+        Button(0, false);
+        Near(new Vector2(10, 30), At("rod_1"));
+        Assert.Null(Find("rod_1").GetComponent<HingeJoint2D>());
+    }
+
+    [Fact]
+    public void LeafElectroscopeLeavesFollowTheHeadAndTakeItsCharges()
+    {
+        Place("LeafElectroscope", 0, 10);
+        Select(0, 10);
+        Slider(5);
+        Click("PositiveChargeAddButton");
+        Frames(250);
+        Assert.NotEmpty(Charges("LEscopeR_1").Concat(Charges("LEscopeL_1")));
+        Mouse(0, 10);
+        Button(0, true);
+        Mouse(20, 0);
+        Button(0, false);
+        Near(new Vector2(21, -15), At("LEscopeR_1"));
+        Near(new Vector2(19, -15), At("LEscopeL_1"));
+    }
+
+    [Fact]
+    public void YarnPinFollowsTheDraggedPivot()
+    {
+        Place("yarn", 0, 0);
+        Mouse(0, 0);
+        Button(0, true);
+        Mouse(10, 10);
+        Button(0, false);
+        Near(new Vector2(10, 0), At("yarnPin"));
+        LineRenderer line = Find("yarnLine").GetComponent<LineRenderer>();
+        Near(new Vector2(10, 10), line.GetPosition(0));
+        Near(new Vector2(10, 0), line.GetPosition(1));
+        Assert.False(Find("yarnPin").GetComponent<PositionConstraint>().enabled);
+    }
 }
