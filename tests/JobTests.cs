@@ -85,10 +85,16 @@ public class JobTests : Play
         Frames(15);
         Assert.Equal(0, Find("rod_1").transform.eulerAngles.z, 3);
         Button(0, true);
+        Button(0, false);
+        Button(0, true);
+        Button(0, false);
+        Frames(15);
+        Assert.Equal(90, Find("rod_1").transform.eulerAngles.z, 3);
+        Button(0, true);
         Input.Scroll(0.1f);
         Frames();
         Button(0, false);
-        Assert.Equal(10, Find("rod_1").transform.eulerAngles.z, 3);
+        Assert.Equal(100, Find("rod_1").transform.eulerAngles.z, 3);
     }
 
     [Fact]
@@ -112,7 +118,7 @@ public class JobTests : Play
         Place("rod", 0, 0);
         Place("ball", 0, 20);
         Select(0, 20);
-        Key(KeyCode.P);
+        Key(KeyCode.N);
         Select(0, 0);
         Key(KeyCode.P);
         Click("ChargeDeleteButton");
@@ -206,11 +212,11 @@ public class JobTests : Play
     {
         Place("rod", 0, 0);
         Place("ball", 0, 25);
+        Select(0, 25);
+        Key(KeyCode.N);
         Select(0, 0);
         Key(KeyCode.P);
         Key(KeyCode.P);
-        Select(0, 25);
-        Key(KeyCode.N);
         Frames(2);
         Rigidbody2D[] charges = AllCharges().Select(c => c.GetComponent<Rigidbody2D>()).ToArray();
         Vector2[] at = charges.Select(c => (Vector2)c.transform.position).ToArray(), before = charges.Select(c => c.velocity).ToArray();
@@ -239,7 +245,7 @@ public class JobTests : Play
         Click("PositiveChargeAddButton");
         Frames(150);
         Assert.Contains(AllCharges(), c => c.parent == null);
-        Assert.NotEmpty(Charges("rod_2"));
+        Assert.True(Charges("rod_2", "PositiveCharge").Length > Charges("rod_2", "NegativeCharge").Length);
         Assert.All(Charges("rod_2"), c => Assert.Equal(14, c.gameObject.layer));
     }
 
