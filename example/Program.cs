@@ -48,7 +48,7 @@ while ((line = Console.ReadLine()) != null)
         if (word[0] == "key")
             Input.SetKey(Enum.Parse<KeyCode>(name), false);
     }
-    catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException)
+    catch (Exception e)
     {
         Console.WriteLine($"error: '{line}': {e.Message}");
     }

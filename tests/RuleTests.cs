@@ -121,6 +121,18 @@ public class RuleTests : Play
     }
 
     [Fact]
+    public void LeavesPushTenTimesHarderToTheEarth()
+    {
+        Place("LeafElectroscope", 0, 10);
+        Place("hand", 4, -5);
+        Select(1, -8);
+        Key(KeyCode.P);
+        Frames();
+        float push = Charges("LEscopeR_1").Single().GetComponent<Rigidbody2D>().velocity.magnitude / Time.deltaTime;
+        Assert.InRange(push, 0.49f, 0.52f);
+    }
+
+    [Fact]
     public void CameraStaysInsideTheField()
     {
         Camera camera = Camera.main;
