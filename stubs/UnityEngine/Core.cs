@@ -114,7 +114,14 @@ namespace UnityEngine
         internal List<Transform> children = new List<Transform>();
 
         internal float Angle => (up is null ? 0 : up.Angle) + angle;
-        internal Vector3 Scale => up is null ? localScale : new Vector3(up.Scale.x * localScale.x, up.Scale.y * localScale.y, up.Scale.z * localScale.z);
+        internal Vector3 Scale
+        {
+            get
+            {
+                Vector3 s = up is null ? new Vector3(1, 1, 1) : up.Scale;
+                return new Vector3(s.x * localScale.x, s.y * localScale.y, s.z * localScale.z);
+            }
+        }
 
         public Vector3 position
         {
