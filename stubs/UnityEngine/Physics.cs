@@ -139,8 +139,9 @@ namespace UnityEngine
         {
             List<Collider2D> found = Touching(filter);
             int n = Math.Min(found.Count, contacts.Length);
+            Shape s = Shape();
             for (int i = 0; i < n; i++)
-                contacts[i].point = Shape().MeetingPoint(found[i].Shape());
+                contacts[i].point = s.MeetingPoint(found[i].Shape());
             return n;
         }
     }
