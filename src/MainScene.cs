@@ -107,9 +107,13 @@ public static class MainScene
         return points;
     }
 
+    /// <summary>
+    /// The shape of the BackPlate that it follows (w x h is the body's), one part of the outline.
+    /// </summary>
     static GameObject Composite(string name, float w, float h, bool round)
     {
-        GameObject composite = Shape(Make(name, null, 0, 0, 10), w, h, round);
+        GameObject composite = Shape(Make(name, null, 0, 0, 10), w + 0.5f, h + 0.5f, round);
+        composite.GetComponent<Collider2D>().usedByComposite = true;
         composite.AddComponent<ParentConstraint>();
         return Prefab(composite);
     }
@@ -125,14 +129,20 @@ public static class MainScene
     {
         GameObject scope = Make("LeafElectroscope", null, 0, 0);
         // The leaves are made before the head's parts, so that the first collider a leaf pin
-        // overlaps is its leaf's BackPlate.
-        foreach ((string side, float x) in new[] { ("Leaf_R", 1f), ("Leaf_L", -1f) })
-            Metal(Conductor(side, scope, x, -15, 1, 25, false, RigidbodyType2D.Dynamic, SeparationPoints(x, -15, 0, -8, 0, 0, 0, 8))).AddComponent<HingeJoint2D>();
+        // overlaps is its leaf's BackPlate. A leaf is 1 x 25 scaled to the rod's 2 x 20, so that its
+        // top is the local (0, 12.5) that LeafElectroscopePinScript hangs it by, 1 below the head's
+        // centre: the leaves' composites reach into the head's there, at the junction.
+        foreach ((string side, float x) in new[] { ("Leaf_R", 1.75f), ("Leaf_L", -1.75f) })
+        {
+            GameObject leaf = Metal(Conductor(side, scope, x, -11, 1, 25, false, RigidbodyType2D.Dynamic, SeparationPoints(x, -11, 0, -8, 0, 0, 0, 8)));
+            leaf.AddComponent<HingeJoint2D>();
+            leaf.transform.localScale = new Vector3(2, 0.8f, 1);
+        }
         GameObject head = Metal(Conductor("triangle_H", scope, 0, 0, 6, 3, false, RigidbodyType2D.Kinematic, SeparationPoints(0, 0, -2, 0, 0, 0, 2, 0)));
         GameObject art = head.transform.Find("Sprite").gameObject;
-        Shape(Make("Junction", art, 0, -2), 3, 1, false, true).AddComponent<LeafPlaceInside_Script>();
-        Shape(Make("LeafPin_R", art, 1, -2.5f), 0.4f, 0.4f, true, true).AddComponent<LeafElectroscopePinScript>();
-        Shape(Make("LeafPin_L", art, -1, -2.5f), 0.4f, 0.4f, true, true).AddComponent<LeafElectroscopePinScript>();
+        Shape(Make("Junction", art, 0, -1.25f), 6, 1, false, true).AddComponent<LeafPlaceInside_Script>();
+        Shape(Make("LeafPin_R", art, 1.75f, -1), 0.4f, 0.4f, true, true).AddComponent<LeafElectroscopePinScript>();
+        Shape(Make("LeafPin_L", art, -1.75f, -1), 0.4f, 0.4f, true, true).AddComponent<LeafElectroscopePinScript>();
         return Prefab(scope);
     }
 

@@ -110,6 +110,12 @@ public class JobTests : Play
         Click("PositiveChargeAddButton");
         Assert.Equal(3, Charges("rod_1", "PositiveCharge").Length);
         Assert.Contains("sound: sound_kuwa", output.ToString());
+        Key(KeyCode.P, true);
+        Frames(500);
+        Assert.Equal(14, Charges("rod_1").Length);
+        Assert.Equal(14, AllCharges().Length);
+        Assert.Contains(Charges("rod_1"), c => c.position.x < -6);
+        Assert.Contains(Charges("rod_1"), c => c.position.x > 6);
     }
 
     [Fact]
@@ -235,18 +241,15 @@ public class JobTests : Play
     public void ChargesTravelIntoAnotherConductor()
     {
         Place("rod", 0, 0);
+        Place("rod", 20.5f, 0);
         Select(0, 0);
-        Key(KeyCode.V);
-        Place("rod", 5, 0);
-        Select(5, 0);
-        Key(KeyCode.V);
-        Select(0, 0);
-        Slider(10);
+        Slider(5);
         Click("PositiveChargeAddButton");
-        Frames(150);
-        Assert.Contains(AllCharges(), c => c.parent == null);
-        Assert.True(Charges("rod_2", "PositiveCharge").Length > Charges("rod_2", "NegativeCharge").Length);
-        Assert.All(Charges("rod_2"), c => Assert.Equal(14, c.gameObject.layer));
+        Frames(1000);
+        Assert.NotEmpty(Charges("rod_2"));
+        Assert.Equal(10, Charges("rod_1").Length + Charges("rod_2").Length);
+        Assert.All(AllCharges(), c => Assert.True(Inside(c)));
+        Assert.Contains(Charges("rod_2"), c => c.gameObject.layer == 15);
     }
 
     [Fact]
@@ -264,6 +267,9 @@ public class JobTests : Play
         Assert.All(Charges("ball_2", "PositiveCharge"), c => Assert.True(c.position.x > 12));
         Assert.NotEmpty(Charges("ball_2", "NegativeCharge"));
         Assert.All(Charges("ball_2", "NegativeCharge"), c => Assert.True(c.position.x < 12));
+        Frames(500);
+        Assert.NotEmpty(Charges("ball_2", "NegativeCharge"));
+        Assert.All(AllCharges(), c => Assert.True(Inside(c) && c.parent != null));
     }
 
     [Fact]
@@ -292,10 +298,16 @@ public class JobTests : Play
         Rigidbody2D charge = Charges("rod_1").Single().GetComponent<Rigidbody2D>();
         Vector2 toHand = new Vector2(0, -2) - (Vector2)charge.transform.position;
         Assert.True(Vector2.Dot(charge.velocity.normalized, toHand.normalized) > 0.999f);
-        Select(0, -6);
-        Key(KeyCode.P);
-        Frames();
-        Assert.Empty(Charges("hand_2"));
+        Mouse(0, -6);
+        Button(0, true);
+        Mouse(12.5f, 0);
+        Button(0, false);
+        Frames(15);
+        Select(0, 0);
+        Key(KeyCode.P, true);
+        Frames(1500);
+        Assert.InRange(Charges("rod_1").Length, 1, 11);
+        Assert.All(AllCharges(), c => Assert.Equal("rod_1", c.parent.name));
     }
 
     [Fact]
@@ -326,14 +338,16 @@ public class JobTests : Play
         Select(0, 10);
         Slider(5);
         Click("PositiveChargeAddButton");
-        Frames(250);
-        Assert.NotEmpty(Charges("LEscopeR_1").Concat(Charges("LEscopeL_1")));
+        Frames(1000);
+        Assert.NotEmpty(Charges("LEscopeR_1"));
+        Assert.NotEmpty(Charges("LEscopeL_1"));
+        Assert.All(AllCharges(), c => Assert.True(Inside(c)));
         Mouse(0, 10);
         Button(0, true);
         Mouse(20, 0);
         Button(0, false);
-        Near(new Vector2(21, -15), At("LEscopeR_1"));
-        Near(new Vector2(19, -15), At("LEscopeL_1"));
+        Near(new Vector2(21.75f, -11), At("LEscopeR_1"));
+        Near(new Vector2(18.25f, -11), At("LEscopeL_1"));
     }
 
     [Fact]

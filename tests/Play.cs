@@ -72,6 +72,8 @@ public abstract class Play
         Find(owner).transform.Cast<Transform>().Where(c => c.tag == (tag ?? c.tag) && c.tag.EndsWith("Charge")).ToArray();
     protected static Transform[] AllCharges() =>
         UnityEngine.Object.FindObjectsOfType<Transform>().Where(c => c.tag.EndsWith("Charge")).ToArray();
+    /// <summary>Whether a charge's centre is inside the outline of the composites (layer 10).</summary>
+    protected static bool Inside(Transform charge) => Physics2D.OverlapCircleAll(charge.position, 0, 1 << 10).Length > 0;
     protected static Vector2 At(string name) => Find(name).transform.position;
     protected static void Near(Vector2 expected, Vector2 actual, float within = 0.01f) =>
         Assert.True(Vector2.Distance(expected, actual) <= within, $"expected {expected}, was {actual}");

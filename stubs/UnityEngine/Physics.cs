@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's 2D physics: bodies moved by forces and gravity, box and circle
-// colliders for overlap queries, contacts, ray casts and the trigger/collision messages. No collision
-// response and no joints.
+// colliders for overlap queries, contacts, ray casts and the trigger/collision messages. One collision
+// response, the composite outline that holds circle bodies in; no joints.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -109,6 +109,8 @@ namespace UnityEngine
     public class Collider2D : Component
     {
         public bool isTrigger;
+        /// <summary>Part of the one outline that the composites make together (the engine's CompositeCollider2D).</summary>
+        public bool usedByComposite;
         internal virtual Shape Shape() => new Shape();
         internal Rigidbody2D Body()
         {
@@ -224,16 +226,44 @@ namespace UnityEngine
             return hit;
         }
 
+        /// <summary>Moves the bodies; every move is judged against the outline as it stands at the step's start.</summary>
         internal static void Step(float dt)
         {
+            Shape[] outline = Host.components.OfType<Collider2D>().Where(c => c.usedByComposite).Select(c => c.Shape()).ToArray();
+            var moves = new List<(Rigidbody2D, Vector2)>();
             foreach (Rigidbody2D r in Host.components.OfType<Rigidbody2D>())
             {
                 if (r.bodyType == RigidbodyType2D.Dynamic)
                     r.velocity += (r.force + new Vector2(0, -9.81f) * r.gravityScale) * dt;
                 if (r.bodyType != RigidbodyType2D.Static)
-                    r.transform.position += (Vector3)(r.velocity * dt);
+                    moves.Add((r, Held(r, outline, r.velocity * dt)));
                 r.force = Vector2.zero;
             }
+            foreach ((Rigidbody2D r, Vector2 move) in moves)
+                r.transform.position += (Vector3)move;
+        }
+
+        /// <summary>A dynamic body whose own solid circle has its centre inside the outline keeps it
+        /// there: the axis that would leave loses its move and its velocity.</summary>
+        static Vector2 Held(Rigidbody2D r, Shape[] outline, Vector2 move)
+        {
+            CircleCollider2D own = r.GetComponent<CircleCollider2D>();
+            Vector2 p = r.transform.position;
+            bool Inside(Vector2 q) => outline.Any(s => s.Holds(q));
+            if (r.bodyType != RigidbodyType2D.Dynamic || own is null || own.isTrigger || !Inside(p) || Inside(p + move))
+                return move;
+            if (Inside(p + new Vector2(move.x, 0)))
+            {
+                r.velocity.y = 0;
+                return new Vector2(move.x, 0);
+            }
+            if (Inside(p + new Vector2(0, move.y)))
+            {
+                r.velocity.x = 0;
+                return new Vector2(0, move.y);
+            }
+            r.velocity = Vector2.zero;
+            return Vector2.zero;
         }
 
         /// <summary>Sends the trigger and collision messages for every pair of touching colliders of different bodies.</summary>
