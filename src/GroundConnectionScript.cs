@@ -41,7 +41,7 @@ public class GroundConnectionScript : MonoBehaviour
                 if (colliders[i].transform.parent.name.Contains("hand") || colliders[i].transform.name.Contains("GroundChargeDelete"))//手に触れていたら
                 {
                     EarthNum = 1; //接地している
-                    Earthpoint = contactPoints[i].point; //接触点を重心としてトラックする
+                    Earthpoint = System.Array.Find(contactPoints, contact => contact.collider == colliders[i]).point; //接触点を重心としてトラックする
                     break;
                 }
                 else if (colliders[i].GetComponent<GroundConnectionScript>() != null)//他の導体が接地しているか
@@ -49,7 +49,7 @@ public class GroundConnectionScript : MonoBehaviour
                     if (colliders[i].GetComponent<GroundConnectionScript>().EarthNum < EarthNum)//相手の値が接地から何段部分にあるのか取得
                     {
                         EarthNum = colliders[i].GetComponent<GroundConnectionScript>().EarthNum + 1;//相手の値が接地から何段目にあるのか取得
-                        Earthpoint = contactPoints[i].point;//接触点を重心としてトラックする
+                        Earthpoint = System.Array.Find(contactPoints, contact => contact.collider == colliders[i]).point;//接触点を重心としてトラックする
                     }
                 }
             }

@@ -41,7 +41,7 @@ public class Metal_Script : MonoBehaviour
                 if (BackPlateColliders[i].transform.parent.name.Contains("hand") || BackPlateColliders[i].transform.name.Contains("GroundChargeDelete"))
                 {
                     EarthNum = 1;
-                    Earthpoint = contactPoints[i].point;
+                    Earthpoint = System.Array.Find(contactPoints, contact => contact.collider == BackPlateColliders[i]).point;
                     break;
                 }
                 else
@@ -50,7 +50,7 @@ public class Metal_Script : MonoBehaviour
                     if (null != ParentScript && ParentScript.EarthNum < EarthNum)
                     {
                         EarthNum = ParentScript.EarthNum + 1;
-                        Earthpoint = contactPoints[i].point;
+                        Earthpoint = System.Array.Find(contactPoints, contact => contact.collider == BackPlateColliders[i]).point;
                     }
                 }
             }

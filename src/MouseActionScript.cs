@@ -12,7 +12,7 @@ public class MouseActionScript : MonoBehaviour
     private float AngleSize = 50f;
     private float AngleSizeMax = 50f;
     private float AngleSizeMin = 5f;
-    private float AspectRatio = ((float)Screen.width / Screen.height);
+    private float AspectRatio;
     public static GameObject TargetMark;
     bool ObjectClickFlag;
     GameObject PropertyCanvas;
@@ -44,6 +44,7 @@ public class MouseActionScript : MonoBehaviour
     }
     private void AdjustAngle()
     {
+        AspectRatio = ((float)Screen.width / Screen.height);
         Vector3 AangleAdjustmentVector = _camera.transform.position;
         if (AangleAdjustmentVector.y >= AngleSizeMax - AngleSize)
         {

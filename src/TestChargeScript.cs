@@ -27,6 +27,7 @@ public class TestChargeScript : MonoBehaviour
             // Touching a rod collapses the arrow to the origin.
             renderer.SetPosition(0, new Vector3(0, 0, 0));
             renderer.SetPosition(1, new Vector3(0, 0, 0));
+            MetalCollition = true;
             Debug.Log("あ");
         }
     }
@@ -37,6 +38,7 @@ public class TestChargeScript : MonoBehaviour
         {
             renderer.SetPosition(0, new Vector3(0, 0, 0));
             renderer.SetPosition(1, new Vector3(0, 0, 0));
+            MetalCollition = true;
             Debug.Log("あ");
         }
     }
@@ -47,13 +49,25 @@ public class TestChargeScript : MonoBehaviour
         {
             renderer.SetPosition(0, new Vector3(0, 0, 0));
             renderer.SetPosition(1, new Vector3(0, 0, 0));
+            MetalCollition = true;
             Debug.Log("あ");
         }
+    }
+
+    // The physics messages of a step come after FixedUpdate and before Update.
+    void FixedUpdate()
+    {
+        MetalCollition = false;
     }
 
     // Update is called once per frame
     void Update()
     {
+        if (MetalCollition)
+        {
+            // The arrow stays collapsed while a rod is touched.
+            return;
+        }
         Vector3 sourcePosition = transform.position; // このコードを実行したゲームオブジェクトの場所。
         // The sum of all contributions. Its direction is the push a positive charge would feel at
         // this point.

@@ -200,6 +200,7 @@ public class JobTests : Play
     [Fact]
     public void FieldTesterDrawsArrowsAwayFromPlusCharges()
     {
+        Place("rod", -20, 0);
         Place("ball", 35, 0);
         Select(35, 0);
         Key(KeyCode.P);
@@ -209,6 +210,9 @@ public class JobTests : Play
         Assert.Equal(170, testers.Length);
         LineRenderer arrow = testers.Single(t => Vector2.Distance(t.transform.position, new Vector2(50, 0)) < 0.1f).GetComponent<LineRenderer>();
         Assert.True(arrow.GetPosition(1).x > arrow.GetPosition(0).x + 0.01f);
+        LineRenderer onRod = testers.Single(t => Vector2.Distance(t.transform.position, new Vector2(-20, 0)) < 0.1f).GetComponent<LineRenderer>();
+        Near(Vector2.zero, onRod.GetPosition(0));
+        Near(Vector2.zero, onRod.GetPosition(1));
         Toggle("TesterToggle", false);
         Assert.Empty(Object.FindObjectsOfType<TestChargeScript>());
     }

@@ -123,6 +123,14 @@ namespace UnityEngine
                 Call(b, "Awake");
         }
 
+        static void Send(string method)
+        {
+            int count = components.Count;
+            for (int i = 0; i < count; i++)
+                if (components[i] is MonoBehaviour b && b.started && b.enabled)
+                    Call(b, method);
+        }
+
         /// <summary>Runs one frame of Time.deltaTime.</summary>
         public static void Frame()
         {
@@ -133,12 +141,10 @@ namespace UnityEngine
                     b.started = true;
                     Call(b, "Start");
                 }
+            Send("FixedUpdate");
             Physics2D.Step(Time.deltaTime);
             Physics2D.Contacts();
-            int count = components.Count;
-            for (int i = 0; i < count; i++)
-                if (components[i] is MonoBehaviour b && b.started && b.enabled)
-                    Call(b, "Update");
+            Send("Update");
             var due = invokes.Where(v => v.due <= time + 1e-6).ToList();
             invokes.RemoveAll(due.Contains);
             foreach (var v in due)

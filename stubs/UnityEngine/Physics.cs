@@ -143,7 +143,10 @@ namespace UnityEngine
             int n = Math.Min(found.Count, contacts.Length);
             Shape s = Shape();
             for (int i = 0; i < n; i++)
+            {
                 contacts[i].point = s.MeetingPoint(found[i].Shape());
+                contacts[i].collider = found[i];
+            }
             return n;
         }
     }
@@ -177,6 +180,8 @@ namespace UnityEngine
     public struct ContactPoint2D
     {
         public Vector2 point;
+        /// <summary>The collider that is touched.</summary>
+        public Collider2D collider;
     }
 
     public class Collision2D
