@@ -63,12 +63,12 @@ public class ChargeSeparationScript : MonoBehaviour
                     hit = Physics2D.Raycast(ray.origin, ray.direction, Mathf.Infinity, RaycastlayerMask);
                     Vector3 ChargePosition = new Vector3((2f * hit.point.x + thisPos.x) / 3f, (2f * hit.point.y + thisPos.y) / 3f, 0);
                     GameObject chargeGob;
-                    chargeGob = (GameObject)Instantiate(PositiveChargePrefab, ChargePosition, Quaternion.identity);
+                    chargeGob = Instantiate(PositiveChargePrefab, ChargePosition, Quaternion.identity);
                     chargeGob.transform.parent = transform.parent;
 
                     hit = Physics2D.Raycast(ray.origin, -ray.direction, Mathf.Infinity, RaycastlayerMask);
                     ChargePosition = new Vector3((2f * hit.point.x + thisPos.x) / 3f, (2f * hit.point.y + thisPos.y) / 3f, 0);
-                    chargeGob = (GameObject)Instantiate(NegativeChargePrefab, ChargePosition, Quaternion.identity);
+                    chargeGob = Instantiate(NegativeChargePrefab, ChargePosition, Quaternion.identity);
                     chargeGob.transform.parent = transform.parent;
                 }
             }

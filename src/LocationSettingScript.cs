@@ -10,7 +10,7 @@ public class LocationSettingScript : MonoBehaviour
     {
         if (GetComponent<Toggle>().isOn == true)
         {
-            GameObject obj = (GameObject)Instantiate(GridObjectPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+            GameObject obj = Instantiate(GridObjectPrefab, new Vector3(0, 0, 0), Quaternion.identity);
             obj.name = "GridObject";
         }
         else
@@ -23,7 +23,7 @@ public class LocationSettingScript : MonoBehaviour
     {
         if (GetComponent<Toggle>().isOn == true)
         {
-            GameObject obj = (GameObject)Instantiate(TestChargeGridPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+            GameObject obj = Instantiate(TestChargeGridPrefab, new Vector3(0, 0, 0), Quaternion.identity);
             obj.name = "TestCharge";
         }
         else

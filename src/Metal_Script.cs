@@ -109,11 +109,11 @@ public class Metal_Script : MonoBehaviour
                         Ray feildRay = new Ray(SP_point, new Vector3(field.x, field.y, 0));
                         hit = Physics2D.Raycast(feildRay.origin, feildRay.direction, Mathf.Infinity, RaycastlayerMask);
                         Vector3 SplitOccurrencePoint = new Vector3((2 * hit.point.x + SP_point.x) / 3, (2 * hit.point.y + SP_point.y) / 3, 0);
-                        GameObject newPositiveCharge = (GameObject)Instantiate(PositiveChargePrefab, SplitOccurrencePoint, Quaternion.identity);
+                        GameObject newPositiveCharge = Instantiate(PositiveChargePrefab, SplitOccurrencePoint, Quaternion.identity);
                         newPositiveCharge.transform.parent = transform;
                         hit = Physics2D.Raycast(feildRay.origin, -feildRay.direction, Mathf.Infinity, RaycastlayerMask);
                         SplitOccurrencePoint = new Vector3((2 * hit.point.x + SP_point.x) / 3, (2 * hit.point.y + SP_point.y) / 3, 0);
-                        GameObject newNegativeCharge = (GameObject)Instantiate(NegativeChargePrefab, SplitOccurrencePoint, Quaternion.identity);
+                        GameObject newNegativeCharge = Instantiate(NegativeChargePrefab, SplitOccurrencePoint, Quaternion.identity);
                         newNegativeCharge.transform.parent = transform;
                     }
                 }

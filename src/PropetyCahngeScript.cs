@@ -100,7 +100,7 @@ public class PropetyCahngeScript : MonoBehaviour {
             {
                 // Spawns value × 2 charges, so value 3 gives 6. A value of 0 spawns none, but the
                 // sound still plays. Each charge lands within ±1 of the rod centre on x and y.
-                for (int i = 0; i < ChargeAddSlider.GetComponent<Slider>().value * 2; i++)
+                for (int i = 0; i < ChargeAddSlider.value * 2; i++)
                 {
                     Vector3 obj2Position = new Vector3(MouseActionScript.SelectedObject.transform.position.x + Random.Range(-1f, 1f),
                         MouseActionScript.SelectedObject.transform.position.y + Random.Range(-1f, 1f), 0); //Vector3で座標を指定する。
@@ -118,7 +118,7 @@ public class PropetyCahngeScript : MonoBehaviour {
         {
             if (MouseActionScript.SelectedObject.tag == "Metal")
             {
-                for (int i = 0; i < ChargeAddSlider.GetComponent<Slider>().value * 2; i++)
+                for (int i = 0; i < ChargeAddSlider.value * 2; i++)
                 {
                     Vector3 obj2Position = new Vector3(MouseActionScript.SelectedObject.transform.position.x + Random.Range(-1f, 1f),
                         MouseActionScript.SelectedObject.transform.position.y + Random.Range(-1f, 1f), 0); //Vector3で座標を指定する。
