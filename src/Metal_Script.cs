@@ -16,7 +16,7 @@ public class Metal_Script : MonoBehaviour
         BackPlateCol = transform.Find("BackPlate").gameObject.GetComponent<Collider2D>();
         ChargeSeparationPointParent = transform.Find("ChargeSeparationPointParent").gameObject;
         filter2d.useLayerMask = true;
-        filter2d.layerMask = 66048;
+        filter2d.layerMask = 1 << 9 | 1 << 16;
         EarthNum = LimitConnect;
         blastForce = 0.05f;
         if (name.Contains("LEscopeR") || name.Contains("LEscopeL"))
@@ -125,8 +125,8 @@ public class Metal_Script : MonoBehaviour
     private float ForceCoefficient = 10f;
     private float threshold = 1.5f;
     public float LimitedCharge = 2f;
-    private int ChargelayerMask = 53504;
-    private int RaycastlayerMask = 1024;
+    private int ChargelayerMask = 1 << 8 | 1 << 12 | 1 << 14 | 1 << 15;
+    private int RaycastlayerMask = 1 << 10;
     private GameObject ChargeSeparationPointParent;
     [SerializeField] GameObject PositiveChargePrefab;
     [SerializeField] GameObject NegativeChargePrefab;

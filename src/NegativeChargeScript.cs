@@ -12,7 +12,7 @@ public class NegativeChargeScript : MonoBehaviour
     public float radius = 50f;
     public float RadiusThatCanJump = 1.5f;
     public float blastForce = 0.1f;
-    private int ChargelayerMask = 4352;
+    private int ChargelayerMask = 1 << 8 | 1 << 12;
     private int MetallayerMask = 1;
 
     private void Start()

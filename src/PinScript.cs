@@ -15,7 +15,7 @@ public class PinScript : MonoBehaviour
         col = this.gameObject.GetComponent<Collider2D>();
         result = new Collider2D[20];
         filter2d.useLayerMask = true;
-        filter2d.layerMask = 512;
+        filter2d.layerMask = 1 << 9;
     }
     private void Update()
     {
