@@ -41,8 +41,8 @@ public class NegativeChargeScript : MonoBehaviour
             SpR.color = new Color(0, 0, 1, alpha);
         }
         Vector3 point = transform.position;
-        Collider2D[] BackPlateColliders = Physics2D.OverlapCircleAll(point, radius, ChargelayerMask);
-        foreach (Collider2D c in BackPlateColliders)
+        Collider2D[] ChargesCollider = Physics2D.OverlapCircleAll(point, radius, ChargelayerMask);
+        foreach (Collider2D c in ChargesCollider)
         {
             if (c != col)
             {

@@ -56,8 +56,8 @@ public class PinScript : MonoBehaviour
 
         if (colParentGobHingeJoint)
         {
-            Vector3 Connected2ndVector = this.transform.position - colParentGob.transform.TransformPoint(colParentGobHingeJoint.anchor);
-            colParentGob.transform.position += Connected2ndVector;
+            Vector3 diff = this.transform.position - colParentGob.transform.TransformPoint(colParentGobHingeJoint.anchor);
+            colParentGob.transform.position += diff;
         }
     }
 }

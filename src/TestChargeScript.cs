@@ -71,7 +71,7 @@ public class TestChargeScript : MonoBehaviour
         Vector3 sourcePosition = transform.position; // このコードを実行したゲームオブジェクトの場所。
         // The sum of all contributions. Its direction is the push a positive charge would feel at
         // this point.
-        Vector2 Vector = new Vector2(0, 0);
+        Vector2 field = new Vector2(0, 0);
         foreach (Collider2D col2D in Physics2D.OverlapCircleAll(sourcePosition, radius, ChargelayerMask))
         {
             Vector2 diff = col2D.transform.position - sourcePosition;
@@ -85,15 +85,15 @@ public class TestChargeScript : MonoBehaviour
             {
                 // Same inverse-square rule as the charges: blastForce 30 at distance 3 adds 30 /
                 // 27 × 3 ≈ 3.3 units of arrow length.
-                Vector += blastForce / Mathf.Pow(distance, 3) * diff; //距離の3乗に反比例する引力を加算
+                field += blastForce / Mathf.Pow(distance, 3) * diff; //距離の3乗に反比例する引力を加算
             }
             else if (col2D.tag == "PositiveCharge")
             {
-                Vector += blastForce / Mathf.Pow(distance, 3) * -diff; //距離の3乗に反比例する反発力を加算
+                field += blastForce / Mathf.Pow(distance, 3) * -diff; //距離の3乗に反比例する反発力を加算
             }
         }
         renderer.SetPosition(0, new Vector3(sourcePosition.x, sourcePosition.y, 0));
         // The arrow is drawn at the full summed length with no cap.
-        renderer.SetPosition(1, new Vector3(sourcePosition.x + Vector.x, sourcePosition.y + Vector.y, 0));
+        renderer.SetPosition(1, new Vector3(sourcePosition.x + field.x, sourcePosition.y + field.y, 0));
     }
 }
