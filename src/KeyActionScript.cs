@@ -110,20 +110,14 @@ public class KeyActionScript : MonoBehaviour
         {
             if(MouseActionScript.SelectedObject.name.Contains("rod"))
             {
-                Rigidbody2D rig = MouseActionScript.SelectedObject.GetComponent<Rigidbody2D>();
-                float rot = 0f;
-
-                MouseActionScript.SelectedObject.transform.rotation = Quaternion.Euler(0, 0, rot);
+                MouseActionScript.SelectedObject.transform.rotation = Quaternion.Euler(0, 0, 0);
             }
         }
         if (Input.GetKeyDown(KeyCode.H) || Input.GetKeyDown(KeyCode.Keypad0) || Input.GetKeyDown(KeyCode.Alpha0))
         {
             if (MouseActionScript.SelectedObject.name.Contains("rod"))
             {
-                Rigidbody2D rig = MouseActionScript.SelectedObject.GetComponent<Rigidbody2D>();
-
-                float rot = 90f;
-                MouseActionScript.SelectedObject.transform.rotation = Quaternion.Euler(0, 0, rot);
+                MouseActionScript.SelectedObject.transform.rotation = Quaternion.Euler(0, 0, 90);
             }
         }
     }
